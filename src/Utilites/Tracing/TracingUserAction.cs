@@ -1,0 +1,187 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Threading.Tasks;
+using Uninstall.Utilites.Tracing.Enum;
+using Uninstall.Utilites.Tracing.Submit;
+
+namespace Uninstall.Utilites.Tracing
+{
+    /// <summary>
+    /// Builds ec/ea/el event parameters and hands them to GoogleDataManger. Created on first use,
+    /// without a lock.
+    /// </summary>
+    public class TracingUserAction
+    {
+        private static TracingUserAction _instence;
+
+        public string AppVersion { get; set; }
+
+        public string ComputerID { get; set; }
+
+        public string TrackSource { get; set; }
+
+        public string TrackVersion { get; set; }
+
+        public string CurrentLanguage { get; set; }
+
+        public string UserAgent { get; private set; }
+
+        private EventCategory _urrentEventCategory;
+
+        public EventCategory CurrentEventCategory
+        {
+            get
+            {
+                return _urrentEventCategory;
+            }
+            set { _urrentEventCategory = value;}
+        }
+        public static TracingUserAction Instance
+        {
+            get
+            {
+                if (_instence == null)
+                {
+                    _instence = new TracingUserAction();
+                }
+                return _instence;
+            }
+        }
+
+        private TracingUserAction()
+        {
+            InitCategoryMapping();
+
+            var userAgent = new UserAgent();
+            UserAgent = userAgent.GetUserAgent();
+
+            // ComputerID is filled on a background task, so messages built right after
+            // construction may carry an empty cid. SetParameters also assigns it directly.
+            Task.Factory.StartNew(() =>
+            {
+                ComputerID = TracingService.MachineID;
+            });
+
+        }
+
+        public Dictionary<EventCategory, string> ActionHeadMapping { get; set; }
+
+        private void InitCategoryMapping()
+        {
+           
+        }
+
+        public Dictionary<EventCategory, string> CategoryMapping { get; set; }
+
+    
+
+        public event Action<string> SubmitEvent;
+
+        /// <summary>
+        /// EventAction.None is rejected with a trace warning, and nothing is sent.
+        /// </summary>
+        public void SubmitAction(EventCategory category, EventAction action,string lable ,Dictionary<string, string> customDimensions = null, bool ukase = false)
+        {
+            if (action==EventAction.None)
+            {
+                System.Diagnostics.Trace.TraceWarning(string.Format("tracking parameters is empty, <{0}> - <{1}>", category, action));
+                return;
+            }
+            var eventAction = action.ToString();
+            CurrentEventCategory = category;
+
+            SubmitAction(category, eventAction, lable, customDimensions,ukase);
+        }
+
+     
+
+        /// <summary>
+        /// EventCategory.None is rejected the same way.
+        /// </summary>
+        private void SubmitAction(EventCategory category, string action,string lable, Dictionary<string, string> customDimensions = null, bool ukase = false)
+        {
+            if (category==EventCategory.None)
+            {
+                System.Diagnostics.Trace.TraceWarning(string.Format("tracking parameters is empty, <{0}> - <{1}>", category, action));
+                return;
+            }
+            CurrentEventCategory = category;
+            var eventCategory = category.ToString();
+            SubmitAction(eventCategory, action,lable, customDimensions, ukase);
+        }
+
+        private void SubmitAction(string category, string action,string lable, Dictionary<string, string> customDimensions = null, bool ukase = false)
+        {
+           
+            FinalCommonCreateAction(category, action, lable, customDimensions, ukase);
+        }
+
+        public event Action<string> TestAction = e => { };
+
+        /// <summary>
+        /// SubmitEvent gets a readable block with the names as given. The names are then changed
+        /// for sending.
+        /// </summary>
+        private void FinalCommonCreateAction(string eventCategory, string eventAction,string eventLable, Dictionary<string, string> customDimensions, bool ukase = false)
+        {
+            if (string.IsNullOrEmpty(eventCategory) || string.IsNullOrEmpty(eventAction))
+            {
+                System.Diagnostics.Trace.TraceWarning("tracking parameters is empty, <" + eventCategory + "> - <" + eventAction + ">");
+                return;
+            }
+
+            StringBuilder builder = new StringBuilder();
+            builder.AppendLine($"---------------------------------------Tracing<{DateTime.Now}>---------------------------------------");
+            builder.AppendLine("ec:" + eventCategory);
+            builder.AppendLine("ea:" + eventAction);
+            builder.AppendLine("el:" + eventLable);
+
+            SubmitEvent?.Invoke(builder.ToString());
+
+            // Underscores become spaces, so "Main_Click" is sent as "Main Click".
+            eventCategory = eventCategory.Replace("_", " ");
+            eventAction = eventAction.Replace("_", " ");
+            var tmpDictionary = new Dictionary<string, string>();
+            // Custom dimensions are added first. A custom key named "ec", "ea" or "el" makes the
+            // later Add throw ArgumentException.
+            if (customDimensions != null)
+            {
+                foreach (var key in customDimensions.Keys)
+                {
+                    tmpDictionary.Add(key, customDimensions[key]);
+                }
+            }
+            eventAction = eventAction.Replace("_", " ");
+            tmpDictionary.Add("ec", eventCategory);
+            tmpDictionary.Add("ea", eventAction);
+            if (!string.IsNullOrEmpty(eventLable))
+            {
+                tmpDictionary.Add("el", TrimBackspace(eventLable));
+            }
+            else
+            {
+                tmpDictionary.Add("el", "1");
+            }
+
+            if (tmpDictionary.Count == 0)
+            {
+                return;
+            }
+            // With ukase set, the message is stored on disk instead of being sent now.
+            GoogleDataManger.CreateInstance().SendMessageToGoogleAnalytics(tmpDictionary, ukase);
+          
+        }
+
+
+        /// <summary>
+        /// Turns full-width colons and semicolons into ASCII and drops single spaces around them,
+        /// then trims the ends. For example, "a ： b" becomes "a:b".
+        /// </summary>
+        private string TrimBackspace(string eventLable)
+        {
+            return eventLable.Replace("：", ":").Replace("；", ";").Replace("; ", ";").Replace(" ;", ";")
+                .Replace(": ", ":").Replace(" :", ":").Trim();
+        }
+    }
+}
