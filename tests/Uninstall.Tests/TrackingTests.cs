@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using Uninstall.Model.Tracing;
+using Uninstall.Utilites.Tracing;
+using Uninstall.Utilites.Tracing.Enum;
+using Uninstall.Utilites.Tracing.Submit;
+using Xunit;
+
+namespace Uninstall.Tests
+{
+    public class TrackingTests
+    {
+        [Fact]
+        public void SubmitWithUkaseStoresTheMessageForTheNextStart()
+        {
+            string trackId = "UA-TEST-" + Guid.NewGuid().ToString("N");
+            TracingService.TrackID = trackId;
+            string queueFolder = Path.Combine(Path.GetTempPath(), "uninstall");
+
+            TracingUserAction.Instance.SubmitAction(EventCategory.Uninstall_SW, EventAction.US_Submit_Button, "From ： Price", null, true);
+
+            string stored = null;
+            for (int i = 0; i < 100 && stored == null; i++)
+            {
+                Thread.Sleep(50);
+                foreach (var file in Directory.Exists(queueFolder) ? Directory.GetFiles(queueFolder) : new string[0])
+                {
+                    var messages = BinarySerialize.Deserialize<string[]>(file);
+                    stored = messages?.FirstOrDefault(m => m.Contains("tid=" + trackId));
+                    if (stored != null)
+                    {
+                        File.Delete(file);
+                        break;
+                    }
+                }
+            }
+            Assert.NotNull(stored);
+            Assert.StartsWith("https://www.google-analytics.com/collect?", stored);
+            Assert.Contains("&ec=Uninstall SW&ea=US Submit Button&el=From:Price", stored);
+        }
+
+        [Fact]
+        public void NoneActionOrCategoryIsNeitherRaisedNorSent()
+        {
+            var raised = new List<string>();
+            Action<string> onSubmit = raised.Add;
+            TracingUserAction.Instance.SubmitEvent += onSubmit;
+            try
+            {
+                TracingUserAction.Instance.SubmitAction(EventCategory.Uninstall_SW, EventAction.None, "label");
+                TracingUserAction.Instance.SubmitAction(EventCategory.None, EventAction.US_Close, "label");
+            }
+            finally
+            {
+                TracingUserAction.Instance.SubmitEvent -= onSubmit;
+            }
+            Assert.Empty(raised);
+        }
+
+        [Fact]
+        public void EmbeddedJsonNetWritesTheGa4Body()
+        {
+            var ga = new GA { UserID = "1234ABCD" };
+            ga.Events.Add(new GAEvent
+            {
+                EventCategory = EventCategory.Uninstall_SW.ToString(),
+                Parmeter = new GAEventParmeter { eventAction = "US_Close", eventLable = "1", pSource = TracingService._appSource, traceVersion = "2", system = "Windows10_64" }
+            });
+
+            var serialize = typeof(GA4Core).GetMethod("SerializeObject", BindingFlags.NonPublic | BindingFlags.Instance);
+            string json = (string)serialize.Invoke(GA4Core.Instance, new object[] { ga });
+
+            Assert.Equal("{\"client_id\":\"1234ABCD\",\"events\":[{\"name\":\"Uninstall_SW\",\"params\":{\"event_action\":\"US_Close\",\"event_label\":\"1\","
+                + "\"p_source\":\"pri-win\",\"trace_version\":\"2\",\"system\":\"Windows10_64\"}}]}", json);
+        }
+
+        [Fact]
+        public async Task SendMsgToGoogleMakesOneGet()
+        {
+            using (var listener = new LocalListener())
+            {
+                var request = listener.NextRequest();
+                await Task.Run(() => GoogleDataManger.CreateInstance().SendMsgToGoogle(listener.Url + "collect?v=1&t=event&ec=Uninstall SW"));
+                var (method, path, body) = await request;
+                Assert.Equal("GET", method);
+                Assert.Equal("/collect?v=1&t=event&ec=Uninstall%20SW", path);
+                Assert.Equal("", body);
+            }
+        }
+    }
+}
