@@ -45,6 +45,25 @@ namespace Uninstall.Tests
         }
 
         [Fact]
+        public void StoredQueueIsNeverOverwrittenAndUnreadableFilesGiveNothing()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "queue-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                BinarySerialize.Serialize(new[] { "first" }, file);
+                BinarySerialize.Serialize(new[] { "second" }, file);
+                Assert.Equal(new[] { "first" }, BinarySerialize.Deserialize<string[]>(file));
+
+                File.WriteAllText(file, "not a stored queue");
+                Assert.Null(BinarySerialize.Deserialize<string[]>(file));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void NoneActionOrCategoryIsNeitherRaisedNorSent()
         {
             var raised = new List<string>();
