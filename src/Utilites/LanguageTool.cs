@@ -105,8 +105,8 @@ namespace Uninstall.Utilites
                 }
                 else if (t.Contains("pt-"))
                 {
-                    // Portuguese maps to the "br" dictionary. The "pt" case below is only reached
-                    // when "pt" is passed in explicitly, and then no "pt" file name is built.
+                    // Portuguese maps to the "br" dictionary, traced as pt-PT. An explicit "pt"
+                    // has no file of its own, so the dictionary falls back below.
                     defaultLan = "br";
                 }
             }
@@ -140,6 +140,7 @@ namespace Uninstall.Utilites
                 case "it":
                     TracingUserAction.Instance.CurrentLanguage = "it-IT";
                     break;
+                case "br":
                 case "pt":
                     TracingUserAction.Instance.CurrentLanguage = "pt-PT";
                     break;

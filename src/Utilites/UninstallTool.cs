@@ -19,6 +19,7 @@ namespace Uninstall.Utilites
     {
         private static UninstallTool _instance;
         private string configPath;
+        private RegistryView registryView;
 
         /// <summary>
         /// Set Company and SoftwareName before calling Uninstall(). SoftwareName is the subkey name
@@ -109,9 +110,9 @@ namespace Uninstall.Utilites
             try
             {
                 // Tries the registry view matching the OS bitness first, then the other view, so
-                // an entry written by a 32-bit installer on 64-bit Windows is still found. Any
-                // failure to open the key or read the value returns here, with nothing removed and
-                // nothing logged.
+                // an entry written by a 32-bit installer on 64-bit Windows is still found; the keys
+                // are then deleted in the view it was found in. Any failure to open the key or read
+                // the value returns here, with nothing removed and nothing logged.
                 RegistryKey rkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32)
                 .OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\", true)
                 .OpenSubKey(SoftwareName, true);
@@ -123,6 +124,7 @@ namespace Uninstall.Utilites
                         .OpenSubKey(SoftwareName, true);
                 }
                 InstallPath = rkey.GetValue("InstallLocation")?.ToString();
+                registryView = rkey.View;
             }
             catch (Exception e)
             {
@@ -130,8 +132,8 @@ namespace Uninstall.Utilites
             }
 
             // The ini lives inside the install folder, so it must be read before any file is
-            // deleted.
-            configPath= Path.Combine(InstallPath, "uninstall.ini");
+            // deleted. Without an install location there is no ini, only the fixed names.
+            configPath= string.IsNullOrEmpty(InstallPath) ? null : Path.Combine(InstallPath, "uninstall.ini");
             ReadConfig();
 
             // Fixed ramp of 20 steps, 50 ms apart (about one second), reporting 1 through 20.
@@ -209,15 +211,15 @@ namespace Uninstall.Utilites
         }
 
         /// <summary>
-        /// Deletes subkey key under HKLM\name, matched case-insensitively, using the OS-native view
-        /// only. If the subkey has children of its own, DeleteSubKey throws and the failure is
-        /// swallowed. A missing parent key is logged through EventLog.
+        /// Deletes subkey key and its children under HKLM\name, matched case-insensitively, in the
+        /// view the Uninstall entry was found in. A failed delete is swallowed. A missing parent
+        /// key is logged through EventLog.
         /// </summary>
         private void DeleteRegistry(string name, string key)
         {
             try
             {
-                RegistryKey rkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32)
+                RegistryKey rkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, registryView)
                     .OpenSubKey(name, true);
                 string[] keys = rkey.GetSubKeyNames();
                 foreach (var k in keys)
@@ -226,7 +228,7 @@ namespace Uninstall.Utilites
                     {
                         try
                         {
-                            rkey.DeleteSubKey(key);
+                            rkey.DeleteSubKeyTree(key);
                             break;
                         }
                         catch (Exception e)

@@ -53,10 +53,12 @@ namespace Uninstall.ViewModel
                 }
                 catch (Exception ex)
                 {
-                    // Failures are appended to a file relative to the working directory. The flow
-                    // still goes on to the finished screen.
-                    File.AppendAllText("uninstalllog.txt", ex.ToString());
+                    // Failures are appended to a file in the temp folder, as the working
+                    // directory may be the removed install folder. The flow still goes on to the
+                    // finished screen.
+                    File.AppendAllText(Path.Combine(Path.GetTempPath(), "uninstalllog.txt"), ex.ToString());
                 }
+                UninstallTool.Instance.EventProgress -= Instance_EventProgress;
                 TracingService.Tracing(EventCategory.Uninstall_SW, EventAction.US_Uninstall_Finished,"");
                 // The new view must be created on the UI thread.
                 App.Current.Dispatcher.Invoke(() =>

@@ -15,12 +15,28 @@ namespace Uninstall.Tests
 {
     public class TrackingTests
     {
+        /// <summary>Takes the stored messages of this track id out of the queue folder.</summary>
+        static List<string> TakeStored(string trackId)
+        {
+            var taken = new List<string>();
+            string queueFolder = Path.Combine(Path.GetTempPath(), "uninstall");
+            foreach (var file in Directory.Exists(queueFolder) ? Directory.GetFiles(queueFolder) : new string[0])
+            {
+                var messages = BinarySerialize.Deserialize<string[]>(file);
+                if (messages != null && (messages.Length == 0 || messages.Any(m => m?.Contains("tid=" + trackId) != false)))
+                {
+                    taken.AddRange(messages.Where(m => m?.Contains("tid=" + trackId) != false));
+                    File.Delete(file);
+                }
+            }
+            return taken;
+        }
+
         [Fact]
         public void SubmitWithUkaseStoresTheMessageForTheNextStart()
         {
             string trackId = "UA-TEST-" + Guid.NewGuid().ToString("N");
             TracingService.TrackID = trackId;
-            string queueFolder = Path.Combine(Path.GetTempPath(), "uninstall");
 
             TracingUserAction.Instance.SubmitAction(EventCategory.Uninstall_SW, EventAction.US_Submit_Button, "From ： Price", null, true);
 
@@ -28,20 +44,30 @@ namespace Uninstall.Tests
             for (int i = 0; i < 100 && stored == null; i++)
             {
                 Thread.Sleep(50);
-                foreach (var file in Directory.Exists(queueFolder) ? Directory.GetFiles(queueFolder) : new string[0])
-                {
-                    var messages = BinarySerialize.Deserialize<string[]>(file);
-                    stored = messages?.FirstOrDefault(m => m.Contains("tid=" + trackId));
-                    if (stored != null)
-                    {
-                        File.Delete(file);
-                        break;
-                    }
-                }
+                stored = TakeStored(trackId).FirstOrDefault();
             }
             Assert.NotNull(stored);
             Assert.StartsWith("https://www.google-analytics.com/collect?", stored);
             Assert.Contains("&ec=Uninstall SW&ea=US Submit Button&el=From:Price", stored);
+        }
+
+        [Fact]
+        public void OverlappingSubmitsStoreEachMessageOnce()
+        {
+            string trackId = "UA-TEST-" + Guid.NewGuid().ToString("N");
+            TracingService.TrackID = trackId;
+            const int count = 10000;
+
+            Parallel.For(0, count, i => TracingUserAction.Instance.SubmitAction(EventCategory.Uninstall_SW, EventAction.US_Close, "n" + i, null, true));
+
+            var labels = new List<string>();
+            for (int i = 0; i < 100 && labels.Count < count; i++)
+            {
+                Thread.Sleep(100);
+                labels.AddRange(TakeStored(trackId).Select(m => m == null ? "null" : m.Substring(m.IndexOf("&el=") + 4)));
+            }
+            labels.Sort(StringComparer.Ordinal);
+            Assert.Equal(Enumerable.Range(0, count).Select(i => "n" + i).OrderBy(l => l, StringComparer.Ordinal), labels);
         }
 
         [Fact]

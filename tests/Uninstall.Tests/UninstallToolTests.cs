@@ -89,6 +89,28 @@ namespace Uninstall.Tests
         }
 
         [Fact]
+        public void AnEntryWithNoInstallLocationStillLosesBothKeys()
+        {
+            string name = "UninstallTest" + Guid.NewGuid().ToString("N");
+            string company = "UninstallTestCompany3";
+            LocalMachine.CreateSubKey(UninstallKey + "\\" + name).Dispose();
+            LocalMachine.CreateSubKey("SOFTWARE\\" + company + "\\" + name).Dispose();
+            try
+            {
+                var (_, log) = Run(company, name);
+
+                Assert.Null(LocalMachine.OpenSubKey(UninstallKey + "\\" + name));
+                Assert.Null(LocalMachine.OpenSubKey("SOFTWARE\\" + company + "\\" + name));
+                Assert.Contains("delete file", log);
+            }
+            finally
+            {
+                LocalMachine.DeleteSubKeyTree(UninstallKey + "\\" + name, false);
+                LocalMachine.DeleteSubKeyTree("SOFTWARE\\" + company, false);
+            }
+        }
+
+        [Fact]
         public void AProductWithNoUninstallEntryIsLeftAlone()
         {
             string name = "UninstallTest" + Guid.NewGuid().ToString("N");

@@ -79,16 +79,15 @@ namespace Uninstall.Utilites.Tracing
             String temp
                 = Environment.OSVersion.Version.Major.ToString() + "." + Environment.OSVersion.Version.Minor.ToString();
             // Windows 8.1 and 10 can report 6.2 to the process, so the real version is read from
-            // WMI. Only major version 10 is remapped. Any other WMI value, such as "6.3.9600",
-            // falls to the default case as "Windows6.3.9600". If WMI fails, the result is
-            // "Windows" with no version.
+            // WMI and cut to major.minor, such as "6.3" from "6.3.9600". If WMI fails, the result
+            // is "Windows" with no version.
             if (temp == "6.2")
             {
                 temp = GetOSInfo("Version");
                 Version version;
-                if (Version.TryParse(temp, out version) && version.Major == 10)
+                if (Version.TryParse(temp, out version))
                 {
-                    temp = "10.0";
+                    temp = version.ToString(2);
                 }
             }
 
@@ -112,6 +111,9 @@ namespace Uninstall.Utilites.Tracing
                     break;
                 case "6.2":
                     osName = "Windows8";
+                    break;
+                case "6.3":
+                    osName = "Windows8.1";
                     break;
                 case "10.0":
                     osName = "Windows10";

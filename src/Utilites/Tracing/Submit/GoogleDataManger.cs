@@ -106,7 +106,10 @@ namespace Uninstall.Utilites.Tracing.Submit
             {
                 return;
             }
-            _googleMsgQueue.Enqueue(googleMsg);
+            lock (lockQueue)
+            {
+                _googleMsgQueue.Enqueue(googleMsg);
+            }
             var thread = new Thread(() =>
             {
                 currentTime = DateTime.Now.Ticks / 10000000.0;
@@ -119,25 +122,28 @@ namespace Uninstall.Utilites.Tracing.Submit
                 {
                     // Control works as a busy flag, so normally one sender drains the queue and
                     // later messages join its loop. The check and the set are separate steps, so
-                    // two senders can start; lockQueue then makes them take turns.
+                    // two senders can start; lockQueue then makes them take one message at a time.
+                    // The flag is cleared under the same lock as the enqueue, so a message added
+                    // after the sender finds the queue empty starts a new sender.
                     if (atomControl.Control == 0)
                     {
                         atomControl.Control = 1;
                         var sendThread = new Thread(() =>
                         {
-                            lock (lockQueue)
+                            while (true)
                             {
-                                while (true)
+                                string msgCell;
+                                lock (lockQueue)
                                 {
                                     if (_googleMsgQueue.Count < 1)
                                     {
+                                        atomControl.Control = 0;
                                         break;
                                     }
-                                    var msgCell = _googleMsgQueue.Dequeue();
-                                    SendMsgToGoogle(msgCell);
+                                    msgCell = _googleMsgQueue.Dequeue();
                                 }
+                                SendMsgToGoogle(msgCell);
                             }
-                            atomControl.Control = 0;
                         });
                         sendThread.Name = "google-send-tracker";
                         sendThread.Start();
@@ -181,14 +187,14 @@ namespace Uninstall.Utilites.Tracing.Submit
                     googleData.Append("=");
                     googleData.Append(tracker.TrackVersion);
                 }
-            }
 
-            foreach (var key in parameters.Keys)
-            {
-                googleData.Append("&");
-                googleData.Append(key);
-                googleData.Append("=");
-                googleData.Append(parameters[key]);
+                foreach (var key in parameters.Keys)
+                {
+                    googleData.Append("&");
+                    googleData.Append(key);
+                    googleData.Append("=");
+                    googleData.Append(parameters[key]);
+                }
             }
             return googleData.ToString();
         }
@@ -200,15 +206,18 @@ namespace Uninstall.Utilites.Tracing.Submit
         private void SerializeMsgToFile()
         {
             Queue<string> targetQ=new Queue<string>();
-            while (true)
+            lock (lockQueue)
             {
-                if (_googleMsgQueue == null || _googleMsgQueue.Count<1)
+                while (true)
                 {
-                    break;
-                }
+                    if (_googleMsgQueue == null || _googleMsgQueue.Count<1)
+                    {
+                        break;
+                    }
 
-                string data=_googleMsgQueue.Dequeue();
-                targetQ.Enqueue(data);
+                    string data=_googleMsgQueue.Dequeue();
+                    targetQ.Enqueue(data);
+                }
             }
 
           
