@@ -23,9 +23,10 @@ namespace Uninstall.Tests
             foreach (var file in Directory.Exists(queueFolder) ? Directory.GetFiles(queueFolder) : new string[0])
             {
                 var messages = BinarySerialize.Deserialize<string[]>(file);
-                if (messages != null && (messages.Length == 0 || messages.Any(m => m?.Contains("tid=" + trackId) != false)))
+                var ours = messages?.Where(m => m?.Contains("tid=" + trackId) != false).ToList();
+                if (ours != null && (ours.Count > 0 || messages.Length == 0))
                 {
-                    taken.AddRange(messages.Where(m => m?.Contains("tid=" + trackId) != false));
+                    taken.AddRange(ours);
                     File.Delete(file);
                 }
             }
