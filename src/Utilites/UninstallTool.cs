@@ -102,7 +102,7 @@ namespace Uninstall.Utilites
         /// Share of the progress bar used by the startup ramp. File deletion then fills from here
         /// to 99, and 100 is sent at the end.
         /// </summary>
-        private double progress1 = 20;
+        private double rampShare = 20;
         public void Uninstall()
         {
          
@@ -137,12 +137,12 @@ namespace Uninstall.Utilites
             ReadConfig();
 
             // Fixed ramp of 20 steps, 50 ms apart (about one second), reporting 1 through 20.
-            double process1= 0;
-            while (process1<progress1)
+            double rampProgress= 0;
+            while (rampProgress<rampShare)
             {
                 Thread.Sleep(50);
-                process1++;
-                EventProgress?.Invoke(process1);
+                rampProgress++;
+                EventProgress?.Invoke(rampProgress);
             }
       
             EventLog?.Invoke("install path: " + InstallPath);
@@ -169,18 +169,18 @@ namespace Uninstall.Utilites
         /// </summary>
         private void DeleteLnk(Environment.SpecialFolder specialFolder, bool isDeleteParent = false)
         {
-            string desktopPath = Environment.GetFolderPath(specialFolder);
+            string folderPath = Environment.GetFolderPath(specialFolder);
            
-            foreach (string lnks in Lnks)
+            foreach (string lnk in Lnks)
             {
-                DeleteFile(Path.Combine(desktopPath, lnks));
+                DeleteFile(Path.Combine(folderPath, lnk));
                 if (!string.IsNullOrEmpty(Company) && !string.IsNullOrEmpty(SoftwareName))
                 {
                     if (isDeleteParent)
                     {
                         try
                         {
-                            string dirPath = Path.Combine(desktopPath, Company, SoftwareName);
+                            string dirPath = Path.Combine(folderPath, Company, SoftwareName);
                             if (Directory.Exists(dirPath))
                             {
                                 Directory.Delete(dirPath,true);
@@ -262,12 +262,12 @@ namespace Uninstall.Utilites
             }
             string[] files=Directory.GetFiles(InstallPath,"*.*",SearchOption.AllDirectories);
 
-            double process2 = progress1;
+            double fileProgress = rampShare;
           
 
             // Spreads 79 points over the files. For example, 158 files add 0.5 each and end at 99.
             // With no files the division gives infinity, but the loop body never runs.
-            double per = (99-progress1) / files.Length;
+            double per = (99-rampShare) / files.Length;
             foreach (var file in files)
             {
               
@@ -280,8 +280,8 @@ namespace Uninstall.Utilites
                         DeleteFile(file);
                     }
                 }
-                process2 += per;
-                EventProgress?.Invoke(process2);
+                fileProgress += per;
+                EventProgress?.Invoke(fileProgress);
             }
 
             EventProgress?.Invoke(100);
