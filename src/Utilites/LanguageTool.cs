@@ -50,20 +50,17 @@ namespace Uninstall.Utilites
 
         public static string GetResourceString(string key)
         {
-            var o = GetResourceObject(key);
-            return o?.ToString();
+            return GetResourceObject(key)?.ToString();
         }
 
         public static System.Windows.Media.ImageSource GetResourceImage(string key)
         {
-            var o = GetResourceObject(key);
-            return o as System.Windows.Media.ImageSource;
+            return GetResourceObject(key) as System.Windows.Media.ImageSource;
         }
 
         public static System.Windows.Media.Brush GetResourceBrush(string key)
         {
-            var o = GetResourceObject(key);
-            return o as System.Windows.Media.Brush;
+            return GetResourceObject(key) as System.Windows.Media.Brush;
         }
 
         public void LoadResource(string lan="")
@@ -74,36 +71,36 @@ namespace Uninstall.Utilites
             var currentLan = System.Threading.Thread.CurrentThread.CurrentUICulture;
             // The null check comes after Name has already been read, so it has no protective
             // effect.
-            string t = currentLan.Name.ToLower();
+            string cultureName = currentLan.Name.ToLower();
             if (currentLan != null)
             {
                 // The check is on the "xx-" prefix, so a neutral culture such as "fr" with no
                 // region falls back to English.
-                if (t.Contains("fr-"))
+                if (cultureName.Contains("fr-"))
                 {
                     defaultLan = "fr";
                 }
-                else if (t.Contains("es-"))
+                else if (cultureName.Contains("es-"))
                 {
                     defaultLan = "es";
                 }
-                else if (t.Contains("de-"))
+                else if (cultureName.Contains("de-"))
                 {
                     defaultLan = "de";
                 }
-                else if (t.Contains("ar-"))
+                else if (cultureName.Contains("ar-"))
                 {
                     defaultLan = "ar";
                 }
-                else if (t.Contains("ja-"))
+                else if (cultureName.Contains("ja-"))
                 {
                     defaultLan = "ja";
                 }
-                else if(t.Contains("it-"))
+                else if(cultureName.Contains("it-"))
                 {
                     defaultLan = "it";
                 }
-                else if (t.Contains("pt-"))
+                else if (cultureName.Contains("pt-"))
                 {
                     // Portuguese maps to the "br" dictionary, traced as pt-PT. An explicit "pt"
                     // has no file of its own, so the dictionary falls back below.
@@ -113,7 +110,7 @@ namespace Uninstall.Utilites
 
             // Keeps the detected language as a fallback in case an explicitly passed language
             // cannot be loaded.
-            string forExStr = defaultLan;
+            string detectedLan = defaultLan;
 
             if (!string.IsNullOrEmpty(lan))
             {
@@ -149,37 +146,37 @@ namespace Uninstall.Utilites
                     break;
             }
             
-            ResourceDictionary itemRes = new ResourceDictionary();
+            ResourceDictionary newDictionary = new ResourceDictionary();
             try
             {
                 // A bad file name usually fails only when the source is set, which is when the
                 // dictionary loads. The catch then retries with the detected language.
-                itemRes.Source = new Uri(@"/Resource/Language/Language." + defaultLan + ".xaml", UriKind.Relative);
+                newDictionary.Source = new Uri(@"/Resource/Language/Language." + defaultLan + ".xaml", UriKind.Relative);
             }
             catch (Exception)
             {
-                itemRes.Source = new Uri(@"/Resource/Language/Language." + forExStr + ".xaml", UriKind.Relative);
+                newDictionary.Source = new Uri(@"/Resource/Language/Language." + detectedLan + ".xaml", UriKind.Relative);
             }
 
             var dictionary = Application.Current.Resources;
-            ResourceDictionary disposableResourceDictionary = null;
+            ResourceDictionary oldDictionary = null;
 
-            foreach (ResourceDictionary dom in dictionary.MergedDictionaries)
+            foreach (ResourceDictionary merged in dictionary.MergedDictionaries)
             {
                 // The last merged dictionary whose path looks like a language file is the one that
                 // gets replaced.
-                if (dom.Source.ToString().Contains(@"/Resource/Language/Language."))
+                if (merged.Source.ToString().Contains(@"/Resource/Language/Language."))
                 {
-                    disposableResourceDictionary = dom;
+                    oldDictionary = merged;
                 }
             }
 
             // Nothing is added if no language dictionary is already merged, so the app resources
             // must start with one.
-            if (disposableResourceDictionary != null)
+            if (oldDictionary != null)
             {
-                dictionary.MergedDictionaries.Remove(disposableResourceDictionary);
-                dictionary.MergedDictionaries.Add(itemRes);
+                dictionary.MergedDictionaries.Remove(oldDictionary);
+                dictionary.MergedDictionaries.Add(newDictionary);
             }
         }
         #endregion
