@@ -124,7 +124,7 @@ namespace Uninstall.ViewModel
             URLTool.OpenUrl(_openUrl);
         }
 
-        private void Instance_EventChangeImageSource(string obj, ButtonType type, string url)
+        private void Instance_EventChangeImageSource(string imgKey, ButtonType type, string urlKey)
         {
             // Hides all buttons first so at most one is visible. ButtonType.None leaves all of
             // them hidden.
@@ -148,9 +148,8 @@ namespace Uninstall.ViewModel
             }
 
             // An empty URL key gives a null URL, because the resource lookup returns null for it.
-            _openUrl = GetResourceString(url);
-            var img = GetResourceImage(obj);
-            QuestionImage = img;
+            _openUrl = GetResourceString(urlKey);
+            QuestionImage = GetResourceImage(imgKey);
         }
 
         private void CreatDataList()
