@@ -94,7 +94,7 @@ namespace Uninstall.CustomControl
         public override void OnApplyTemplate()
         {
             base.OnApplyTemplate();
-            this.ContentRendered += ModernWindows_ContentRendered;
+            this.ContentRendered += CustomWindow_ContentRendered;
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace Uninstall.CustomControl
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void ModernWindows_ContentRendered(object sender, EventArgs e)
+        private void CustomWindow_ContentRendered(object sender, EventArgs e)
         {
             // Measure is redone only when SizeToContent is automatic, once content has rendered;
             // manual sizing needs no second pass.
@@ -118,7 +118,7 @@ namespace Uninstall.CustomControl
             }
 
             // The handler detaches itself, so the re-measure happens once per attachment.
-            this.ContentRendered -= ModernWindows_ContentRendered;
+            this.ContentRendered -= CustomWindow_ContentRendered;
         }
 
         private void RegistrySystemCommand()
