@@ -22,7 +22,15 @@ namespace Uninstall.Tests
             string queueFolder = Path.Combine(Path.GetTempPath(), "uninstall");
             foreach (var file in Directory.Exists(queueFolder) ? Directory.GetFiles(queueFolder) : new string[0])
             {
-                var messages = BinarySerialize.Deserialize<string[]>(file);
+                string[] messages;
+                try
+                {
+                    messages = BinarySerialize.Deserialize<string[]>(file);
+                }
+                catch (IOException)
+                {
+                    continue; // a sender thread is still writing it: the next call takes it
+                }
                 var ours = messages?.Where(m => m?.Contains("tid=" + trackId) != false).ToList();
                 if (ours != null && (ours.Count > 0 || messages.Length == 0))
                 {
