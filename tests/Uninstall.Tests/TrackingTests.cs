@@ -42,7 +42,7 @@ namespace Uninstall.Tests
         }
 
         [Fact]
-        public void SubmitWithUkaseStoresTheMessageForTheNextStart()
+        public void SubmitWithSaveToFileStoresTheMessageForTheNextStart()
         {
             string trackId = "UA-TEST-" + Guid.NewGuid().ToString("N");
             TracingService.TrackID = trackId;

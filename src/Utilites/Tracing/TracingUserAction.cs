@@ -81,7 +81,7 @@ namespace Uninstall.Utilites.Tracing
         /// <summary>
         /// EventAction.None is rejected with a trace warning, and nothing is sent.
         /// </summary>
-        public void SubmitAction(EventCategory category, EventAction action,string lable ,Dictionary<string, string> customDimensions = null, bool ukase = false)
+        public void SubmitAction(EventCategory category, EventAction action,string lable ,Dictionary<string, string> customDimensions = null, bool saveToFile = false)
         {
             if (action==EventAction.None)
             {
@@ -91,7 +91,7 @@ namespace Uninstall.Utilites.Tracing
             var eventAction = action.ToString();
             CurrentEventCategory = category;
 
-            SubmitAction(category, eventAction, lable, customDimensions,ukase);
+            SubmitAction(category, eventAction, lable, customDimensions,saveToFile);
         }
 
      
@@ -99,7 +99,7 @@ namespace Uninstall.Utilites.Tracing
         /// <summary>
         /// EventCategory.None is rejected the same way.
         /// </summary>
-        private void SubmitAction(EventCategory category, string action,string lable, Dictionary<string, string> customDimensions = null, bool ukase = false)
+        private void SubmitAction(EventCategory category, string action,string lable, Dictionary<string, string> customDimensions = null, bool saveToFile = false)
         {
             if (category==EventCategory.None)
             {
@@ -108,13 +108,13 @@ namespace Uninstall.Utilites.Tracing
             }
             CurrentEventCategory = category;
             var eventCategory = category.ToString();
-            SubmitAction(eventCategory, action,lable, customDimensions, ukase);
+            SubmitAction(eventCategory, action,lable, customDimensions, saveToFile);
         }
 
-        private void SubmitAction(string category, string action,string lable, Dictionary<string, string> customDimensions = null, bool ukase = false)
+        private void SubmitAction(string category, string action,string lable, Dictionary<string, string> customDimensions = null, bool saveToFile = false)
         {
            
-            FinalCommonCreateAction(category, action, lable, customDimensions, ukase);
+            FinalCommonCreateAction(category, action, lable, customDimensions, saveToFile);
         }
 
         public event Action<string> TestAction = e => { };
@@ -123,7 +123,7 @@ namespace Uninstall.Utilites.Tracing
         /// SubmitEvent gets a readable block with the names as given. The names are then changed
         /// for sending.
         /// </summary>
-        private void FinalCommonCreateAction(string eventCategory, string eventAction,string eventLable, Dictionary<string, string> customDimensions, bool ukase = false)
+        private void FinalCommonCreateAction(string eventCategory, string eventAction,string eventLable, Dictionary<string, string> customDimensions, bool saveToFile = false)
         {
             if (string.IsNullOrEmpty(eventCategory) || string.IsNullOrEmpty(eventAction))
             {
@@ -168,8 +168,8 @@ namespace Uninstall.Utilites.Tracing
             {
                 return;
             }
-            // With ukase set, the message is stored on disk instead of being sent now.
-            GoogleDataManger.CreateInstance().SendMessageToGoogleAnalytics(tmpDictionary, ukase);
+            // With saveToFile set, the message is stored on disk instead of being sent now.
+            GoogleDataManger.CreateInstance().SendMessageToGoogleAnalytics(tmpDictionary, saveToFile);
           
         }
 

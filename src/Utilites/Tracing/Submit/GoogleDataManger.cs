@@ -96,10 +96,10 @@ namespace Uninstall.Utilites.Tracing.Submit
         }
 
         /// <summary>
-        /// Returns at once, and the work runs on a new thread per call. With ukase set, everything
-        /// currently queued is written to one new file, not just this message.
+        /// Returns at once, and the work runs on a new thread per call. With saveToFile set,
+        /// everything currently queued is written to one new file, not just this message.
         /// </summary>
-        public void SendMessageToGoogleAnalytics(Dictionary<string, string> parameters, bool ukase = false, bool isEvent = true)
+        public void SendMessageToGoogleAnalytics(Dictionary<string, string> parameters, bool saveToFile = false, bool isEvent = true)
         {
             var googleMsg = WrapGoogleMessage(parameters);
             if (string.IsNullOrEmpty(googleMsg))
@@ -114,7 +114,7 @@ namespace Uninstall.Utilites.Tracing.Submit
             {
                 currentTime = DateTime.Now.Ticks / 10000000.0;
                
-                if (ukase)
+                if (saveToFile)
                 {
                     SerializeMsgToFile();
                 }
