@@ -27,15 +27,15 @@ namespace Uninstall.Utilites.Tracing
 
         public string UserAgent { get; private set; }
 
-        private EventCategory _urrentEventCategory;
+        private EventCategory _currentEventCategory;
 
         public EventCategory CurrentEventCategory
         {
             get
             {
-                return _urrentEventCategory;
+                return _currentEventCategory;
             }
-            set { _urrentEventCategory = value;}
+            set { _currentEventCategory = value;}
         }
         public static TracingUserAction Instance
         {
@@ -53,8 +53,7 @@ namespace Uninstall.Utilites.Tracing
         {
             InitCategoryMapping();
 
-            var userAgent = new UserAgent();
-            UserAgent = userAgent.GetUserAgent();
+            UserAgent = new UserAgent().GetUserAgent();
 
             // ComputerID is filled on a background task, so messages built right after
             // construction may carry an empty cid. SetParameters also assigns it directly.
@@ -88,10 +87,9 @@ namespace Uninstall.Utilites.Tracing
                 System.Diagnostics.Trace.TraceWarning(string.Format("tracking parameters is empty, <{0}> - <{1}>", category, action));
                 return;
             }
-            var eventAction = action.ToString();
             CurrentEventCategory = category;
 
-            SubmitAction(category, eventAction, lable, customDimensions,saveToFile);
+            SubmitAction(category, action.ToString(), lable, customDimensions,saveToFile);
         }
 
      
@@ -107,8 +105,7 @@ namespace Uninstall.Utilites.Tracing
                 return;
             }
             CurrentEventCategory = category;
-            var eventCategory = category.ToString();
-            SubmitAction(eventCategory, action,lable, customDimensions, saveToFile);
+            SubmitAction(category.ToString(), action,lable, customDimensions, saveToFile);
         }
 
         private void SubmitAction(string category, string action,string lable, Dictionary<string, string> customDimensions = null, bool saveToFile = false)
@@ -152,12 +149,11 @@ namespace Uninstall.Utilites.Tracing
                     tmpDictionary.Add(key, customDimensions[key]);
                 }
             }
-            eventAction = eventAction.Replace("_", " ");
             tmpDictionary.Add("ec", eventCategory);
             tmpDictionary.Add("ea", eventAction);
             if (!string.IsNullOrEmpty(eventLable))
             {
-                tmpDictionary.Add("el", TrimBackspace(eventLable));
+                tmpDictionary.Add("el", TrimSpaces(eventLable));
             }
             else
             {
@@ -178,7 +174,7 @@ namespace Uninstall.Utilites.Tracing
         /// Turns full-width colons and semicolons into ASCII and drops single spaces around them,
         /// then trims the ends. For example, "a ： b" becomes "a:b".
         /// </summary>
-        private string TrimBackspace(string eventLable)
+        private string TrimSpaces(string eventLable)
         {
             return eventLable.Replace("：", ":").Replace("；", ";").Replace("; ", ";").Replace(" ;", ";")
                 .Replace(": ", ":").Replace(" :", ":").Trim();
