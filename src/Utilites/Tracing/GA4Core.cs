@@ -106,12 +106,11 @@ namespace Uninstall.Utilites.Tracing
                 // a trace warning. On success the body is read only to drain it, decoded with the
                 // response charset or UTF-8 if none is given.
                 HttpWebResponse response = request.GetResponse() as HttpWebResponse;
-                String statusMessage = response.StatusCode.ToString();
-                String responseContent = response.CharacterSet;
+                String charset = response.CharacterSet;
                 Encoding encode = Encoding.UTF8;
-                if (!string.IsNullOrEmpty(responseContent))
+                if (!string.IsNullOrEmpty(charset))
                 {
-                    encode = System.Text.Encoding.GetEncoding(responseContent);
+                    encode = System.Text.Encoding.GetEncoding(charset);
                 }
                 if (response.StatusCode == HttpStatusCode.OK ||
                     response.StatusCode == HttpStatusCode.Created ||

@@ -50,9 +50,9 @@ namespace Uninstall.Utilites.Tracing
         {
             Model.Tracing.GA ga = new Model.Tracing.GA();
             ga.UserID = TracingService.MachineID;
-            Model.Tracing.GAEvent event1 = new Model.Tracing.GAEvent();
-            event1.EventCategory = name;
-            event1.Parmeter = new Model.Tracing.GAEventParmeter
+            Model.Tracing.GAEvent gaEvent = new Model.Tracing.GAEvent();
+            gaEvent.EventCategory = name;
+            gaEvent.Parmeter = new Model.Tracing.GAEventParmeter
             {
                 eventAction = action,
                 eventLable = label,
@@ -60,7 +60,7 @@ namespace Uninstall.Utilites.Tracing
                 traceVersion = Instance.TraceVersion,
                 system = Instance.OSVersion
             };
-            ga.Events.Add(event1);
+            ga.Events.Add(gaEvent);
             // Awaiting completes only after the post finishes. Errors never reach here, because
             // CommitGA swallows them.
             await Task.Run(() =>
@@ -76,23 +76,23 @@ namespace Uninstall.Utilites.Tracing
         /// </summary>
         private static string GetOS()
         {
-            String temp
+            String versionText
                 = Environment.OSVersion.Version.Major.ToString() + "." + Environment.OSVersion.Version.Minor.ToString();
             // Windows 8.1 and 10 can report 6.2 to the process, so the real version is read from
             // WMI and cut to major.minor, such as "6.3" from "6.3.9600". If WMI fails, the result
             // is "Windows" with no version.
-            if (temp == "6.2")
+            if (versionText == "6.2")
             {
-                temp = GetOSInfo("Version");
+                versionText = GetOSInfo("Version");
                 Version version;
-                if (Version.TryParse(temp, out version))
+                if (Version.TryParse(versionText, out version))
                 {
-                    temp = version.ToString(2);
+                    versionText = version.ToString(2);
                 }
             }
 
             string osName;
-            switch (temp)
+            switch (versionText)
             {
                 case "5.0":
                     osName = "Windows2000";
@@ -119,7 +119,7 @@ namespace Uninstall.Utilites.Tracing
                     osName = "Windows10";
                     break;
                 default:
-                    osName = "Windows" + temp;
+                    osName = "Windows" + versionText;
                     break;
             }
 

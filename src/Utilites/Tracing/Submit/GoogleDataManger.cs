@@ -30,7 +30,7 @@ namespace Uninstall.Utilites.Tracing.Submit
         private const int msgLimit = 10;
 
         private const double durationSecond = 10;
-        private double lastTime = DateTime.Now.Ticks / 10000000.0;
+        private double lastTime = DateTime.Now.Ticks / (double)TimeSpan.TicksPerSecond;
 
         private double currentTime;
 
@@ -75,8 +75,7 @@ namespace Uninstall.Utilites.Tracing.Submit
                             {
                                 break;
                             }
-                            var msg = queue.Dequeue();
-                            _googleMsgQueue.Enqueue(msg);
+                            _googleMsgQueue.Enqueue(queue.Dequeue());
                         }
                     }
 
@@ -112,7 +111,7 @@ namespace Uninstall.Utilites.Tracing.Submit
             }
             var thread = new Thread(() =>
             {
-                currentTime = DateTime.Now.Ticks / 10000000.0;
+                currentTime = DateTime.Now.Ticks / (double)TimeSpan.TicksPerSecond;
                
                 if (saveToFile)
                 {
@@ -215,8 +214,7 @@ namespace Uninstall.Utilites.Tracing.Submit
                         break;
                     }
 
-                    string data=_googleMsgQueue.Dequeue();
-                    targetQ.Enqueue(data);
+                    targetQ.Enqueue(_googleMsgQueue.Dequeue());
                 }
             }
 
@@ -241,7 +239,7 @@ namespace Uninstall.Utilites.Tracing.Submit
             try
             {
                 client = new NetClient();
-                var res = client.DownloadString(googleMsgCell);
+                client.DownloadString(googleMsgCell);
             }
             catch (Exception e)
             {
